@@ -15,6 +15,7 @@ public class ArtemisUnitConversionTests : IDisposable
         {
             Assert.Equal(0, converter.SetPhysicalType("massflow"));
             Assert.Throws<NullReferenceException>(() => converter.SetPhysicalType(null));
+            converter.Dispose();  // disposed again by using
         }
     }
 

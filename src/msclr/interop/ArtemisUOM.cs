@@ -93,9 +93,12 @@ namespace msclr.interop
     
         private void __delete() {
             // The zero check covers a null source string, for which Marshal.StringToHGlobalUni
-            // returns IntPtr.Zero.
+            // returns IntPtr.Zero, and a second Dispose, as _ip is cleared once freed.
             if (_ip != System.IntPtr.Zero)
+            {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(_ip);
+                _ip = System.IntPtr.Zero;
+            }
         }
         
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
@@ -137,12 +140,14 @@ namespace BelneLia.Artemis.UOM
         /// </summary>
         private unsafe void ReleaseConverter() {
                    // Cleanup must run while the object is still live. Only after that is its
-                   // 64-byte storage handed back to delete.
+                   // 64-byte storage handed back to delete, and the field cleared so a second
+                   // Dispose releases nothing.
                    global::UnitConversion * _pin_ptr = _uc;
                    if(_pin_ptr != null)
                    {
                          NativeMethods.UnitConversion_cleanup(_pin_ptr);
                          NativeMethods.delete((void*)_pin_ptr, 64ul);
+                         _uc = null;
                    }
         }
 
