@@ -1,4 +1,4 @@
-namespace b{
+namespace CrtImplementationDetails{
         #pragma warning disable 1591
     using System;
     using System.Linq;  using System.Text;
