@@ -20,14 +20,14 @@ namespace CrtImplementationDetails
         [SecuritySafeCritical]
         internal void AddHandler(EventHandler handler)
         {
-            // flag becomes true only once the lock is actually taken, so Exit in finally never
+            // lockTaken becomes true only once the lock is actually taken, so Exit in finally never
             // runs for a lock that was not acquired.
-            bool flag = false;
+            bool lockTaken = false;
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
                 RuntimeHelpers.PrepareConstrainedRegions();
-                Monitor.Enter(_lock, ref flag);
+                Monitor.Enter(_lock, ref lockTaken);
                 // The handler is prepared ahead of time so it does not need JIT compilation while
                 // the domain is unloading.
                 RuntimeHelpers.PrepareDelegate(handler);
@@ -35,7 +35,7 @@ namespace CrtImplementationDetails
             }
             finally
             {
-                if (flag)
+                if (lockTaken)
                 {
                     Monitor.Exit(_lock);
                 }
@@ -62,12 +62,12 @@ namespace CrtImplementationDetails
         [SecurityCritical, PrePrepareMethod]
         private void SingletonDomainUnload(object source, EventArgs arguments)
         {
-            bool flag = false;
+            bool lockTaken = false;
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
                 RuntimeHelpers.PrepareConstrainedRegions();
-                Monitor.Enter(_lock, ref flag);
+                Monitor.Enter(_lock, ref lockTaken);
                 // Handlers run under the lock. A handler that calls AddHandler on another thread
                 // would block until all handlers finish.
                 foreach (EventHandler handler in this)
@@ -77,7 +77,7 @@ namespace CrtImplementationDetails
             }
             finally
             {
-                if (flag)
+                if (lockTaken)
                 {
                     Monitor.Exit(_lock);
                 }
