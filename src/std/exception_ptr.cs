@@ -12,11 +12,11 @@ namespace std
 
         public static unsafe void CopyExceptionPtr(exception_ptr * _Left, exception_ptr * _Right)
         {
-            NativeMethods.__ExceptionPtrCopy((void*)_Left, (void*)_Right);
+            NativeMethods.__ExceptionPtrCopy(_Left, _Right);
         }
         public static unsafe void DestroyExceptionPtr(exception_ptr * _Left)
         {
-            NativeMethods.__ExceptionPtrDestroy((void*)_Left);
+            NativeMethods.__ExceptionPtrDestroy(_Left);
         }
     }
 }

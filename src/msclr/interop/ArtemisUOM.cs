@@ -59,7 +59,7 @@ namespace msclr.interop
         private unsafe sbyte* _ptr;
     
         private unsafe void __delete() {
-            NativeMethods.DeleteBuffer((void*)_ptr);
+            NativeMethods.DeleteBuffer(_ptr);
         }
         
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
@@ -88,7 +88,7 @@ namespace msclr.interop
         public unsafe UnmanagedUnicodeString(char** _to_object, System.String _from_object) {
             _ip = System.Runtime.InteropServices.
                 Marshal.StringToHGlobalUni(_from_object);
-            *_to_object = (char*)(void*)_ip;
+            *_to_object = (char*)_ip;
         }
     
         private void __delete() {
@@ -146,7 +146,7 @@ namespace BelneLia.Artemis.UOM
                    if(_pin_ptr != null)
                    {
                          NativeMethods.UnitConversion_cleanup(_pin_ptr);
-                         NativeMethods.delete((void*)_pin_ptr, 64ul);
+                         NativeMethods.delete(_pin_ptr, 64ul);
                          _uc = null;
                    }
         }
@@ -159,7 +159,7 @@ namespace BelneLia.Artemis.UOM
                    if(_pin_ptr != null)
                    {
                          NativeMethods.UnitConversion_cleanup(_pin_ptr);
-                         NativeMethods.delete((void*)_pin_ptr, 64ul);
+                         NativeMethods.delete(_pin_ptr, 64ul);
                    }
         }
 
