@@ -174,10 +174,7 @@ namespace BelneLia.Artemis.UOM
                   System.IntPtr _pin_physicalType_tmp = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(physicalType.ToUpper());
                   _pin_physicalType = (sbyte*)_pin_physicalType_tmp.ToPointer();
                   NativeMethods.UnitConversion_setPhysicalType(_uc, _pin_physicalType);
-                      { 
-                  System.IntPtr _pin_ptrPhysicalType = new System.IntPtr(_pin_physicalType);
-                  System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_ptrPhysicalType);
-                  }
+                  System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_physicalType_tmp);
 
                   return 0;
         }
@@ -222,11 +219,8 @@ namespace BelneLia.Artemis.UOM
 
                     else
                         status = 1;
-                {
                 // The ANSI copy of the unit is freed on both the success and the failure path.
-                System.IntPtr _pin_ptrUnit = new System.IntPtr(_pin_unit);
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_ptrUnit);
-                }
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_unit_tmp);
 
                     return status;
         }
@@ -258,13 +252,8 @@ namespace BelneLia.Artemis.UOM
 
                     else
                         status = 1;
-                {
-                System.IntPtr _pin_ptrProdYieldUnit = new System.IntPtr(_pin_prodYieldUnit);
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_ptrProdYieldUnit);
-                }{
-                System.IntPtr _pin_ptrFeedFlowUnit = new System.IntPtr(_pin_feedFlowUnit);
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_ptrFeedFlowUnit);
-                }
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_prodYieldUnit_tmp);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_feedFlowUnit_tmp);
 
                     return status;
         }
@@ -296,13 +285,8 @@ namespace BelneLia.Artemis.UOM
 
                     else
                         status = 1;
-                {
-                System.IntPtr _pin_ptrProdFlowUnit = new System.IntPtr(_pin_prodFlowUnit);
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_ptrProdFlowUnit);
-                }{
-                System.IntPtr _pin_ptrFeedFlowUnit = new System.IntPtr(_pin_feedFlowUnit);
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_ptrFeedFlowUnit);
-                }
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_prodFlowUnit_tmp);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_feedFlowUnit_tmp);
 
                     return status;
         }

@@ -36,10 +36,7 @@ namespace BelneLia.Artemis.UOM
 
                     else
                         status = 1;
-                {
-                System.IntPtr _pin_ptrPhysType = new System.IntPtr(_pin_physType);
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_ptrPhysType);
-                }
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(_pin_physType_tmp);
 
                     return status;
         }
